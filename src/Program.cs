@@ -30,6 +30,7 @@ internal partial class Module1
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static unsafe delegate*<void>* __onexitend_app_domain;
 
+#if NATIVE_CRT
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     public static extern uint _mainCRTStartup();
@@ -207,6 +208,7 @@ internal partial class Module1
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     public static extern unsafe void* _encoded_null();
+#endif
 
 
     internal static unsafe sbyte* FindSubstring(sbyte* _Str, sbyte* _SubStr)
@@ -1052,24 +1054,24 @@ internal partial class Module1
         // The handle is allocated with no target. SetHandleTarget later fills in the message
         // string.
         System.IntPtr num = GCHandle.ToIntPtr(GCHandle.Alloc(null));
-        *(int*)this_ = num.ToInt32();
+        *(nint*)this_ = num;
         return this_;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void FreeGcHandle(NativeHandleSlot* this_)
     {
-        System.IntPtr num = new System.IntPtr(*(int*)this_);
+        System.IntPtr num = new System.IntPtr(*(nint*)this_);
         GCHandle gCHandle = GCHandle.FromIntPtr(num);
         // Free is followed by zeroing the slot, so a zero slot means no handle.
         gCHandle.Free();
-        *(int*)this_ = 0;
+        *(nint*)this_ = 0;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe NativeHandleSlot* SetHandleTarget(NativeHandleSlot* this_, string s)
     {
-        System.IntPtr num = new System.IntPtr(*(int*)this_);
+        System.IntPtr num = new System.IntPtr(*(nint*)this_);
         GCHandle gCHandle = GCHandle.FromIntPtr(num);
         gCHandle.Target = s;
         return this_;
@@ -1077,7 +1079,7 @@ internal partial class Module1
 
     internal static unsafe string GetHandleTarget(NativeHandleSlot* this_)
     {
-        System.IntPtr num = new System.IntPtr(*(int*)this_);
+        System.IntPtr num = new System.IntPtr(*(nint*)this_);
         GCHandle gCHandle = GCHandle.FromIntPtr(num);
         return (string)gCHandle.Target;
     }
@@ -1107,9 +1109,9 @@ internal partial class Module1
         int result = 0;
         if (EnsureAtexitInitialized() == flag)
         {
-            // 128 bytes hold 32 four-byte entries, which matches the capacity of 32 set below.
+            // The block holds 32 pointer-sized entries, which matches the capacity of 32 set below.
             // Begin and end both start at the same encoded pointer, meaning the list is empty.
-            System.IntPtr hGlobal = Marshal.AllocHGlobal(128);
+            System.IntPtr hGlobal = Marshal.AllocHGlobal(32 * sizeof(delegate*<void>));
             ys = (delegate*<void>*)_encode_pointer(hGlobal.ToPointer());
             yt = ys;
             yr = 32u;
@@ -1125,7 +1127,7 @@ internal partial class Module1
         bool flag = true;
         if (EnsureAtexitInitialized() == flag)
         {
-            System.IntPtr hGlobal = Marshal.AllocHGlobal(128);
+            System.IntPtr hGlobal = Marshal.AllocHGlobal(32 * sizeof(delegate*<void>));
             __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(hGlobal.ToPointer());
             __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32u;
@@ -1137,7 +1139,7 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void SetExitItem(ExitListNode* this_, object value)
     {
-        *(int*)this_ = 0;
+        *(nint*)this_ = 0;
         abo(this_, value);
     }
 
@@ -1145,7 +1147,7 @@ internal partial class Module1
     internal static unsafe System.ValueType GetExitItem(ExitListNode* this_)
     {
         // A zero slot yields null. Otherwise the result is the boxed GCHandle stored there.
-        uint num = (uint)(*(int*)this_);
+        nint num = *(nint*)this_;
         if (num != 0)
         {
             System.IntPtr intPtr = new System.IntPtr(num);
