@@ -6,7 +6,7 @@ internal static unsafe class Example
 {
     // Offsets that the comments of Clear_XTSData give.
     private const int FirstTableEntry = 37400;
-    private const int NameField = 68128;
+    private const int NameField = 72880;
     private const int ChannelBlock = 83128;
 
     private static void Main()
