@@ -57,7 +57,7 @@ internal partial class Module1
     [System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    public static extern unsafe sbyte* NativeStrStr(sbyte* p0, sbyte* p1);
+    public static extern unsafe sbyte* strstr(sbyte* p0, sbyte* p1);
     [System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -213,7 +213,7 @@ internal partial class Module1
 
     internal static unsafe sbyte* FindSubstring(sbyte* _Str, sbyte* _SubStr)
     {
-        sbyte* result = NativeStrStr(_Str, _SubStr);
+        sbyte* result = strstr(_Str, _SubStr);
         return result;
     }
 

@@ -10,7 +10,7 @@ internal partial class Module1
     internal static readonly nint PointerSecret = (nint)Random.Shared.NextInt64();
 
     [System.Runtime.InteropServices.DllImport("libc", EntryPoint = "strstr", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
-    public static extern unsafe sbyte* NativeStrStr(sbyte* p0, sbyte* p1);
+    public static extern unsafe sbyte* strstr(sbyte* p0, sbyte* p1);
     [System.Runtime.InteropServices.DllImport("libc", EntryPoint = "strcpy", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     public static extern unsafe sbyte* strcpy(sbyte* p0, sbyte* p1);
     [System.Runtime.InteropServices.DllImport("libc", EntryPoint = "strcat", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
