@@ -213,8 +213,7 @@ internal partial class Module1
 
     internal static unsafe sbyte* FindSubstring(sbyte* _Str, sbyte* _SubStr)
     {
-        sbyte* result = strstr(_Str, _SubStr);
-        return result;
+        return strstr(_Str, _SubStr);
     }
 
     internal static void Set_4155Option([MarshalAs(UnmanagedType.U1)] bool flag)
@@ -249,8 +248,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool Opt4156Valid()
     {
-        bool flag = Opt4156;
-        return flag;
+        return Opt4156;
     }
 
     internal static void Set_HpOption([MarshalAs(UnmanagedType.U1)] bool flag)
@@ -284,22 +282,19 @@ internal partial class Module1
     {
         strcpy(DstStr, Prefix);
         strcat(DstStr, AddStr);
-        sbyte* result = DstStr;
-        return result;
+        return DstStr;
     }
 
     internal static unsafe sbyte* GetLogicErrorMessage(std.logic_error* A)
     {
         // The message storage sits 12 bytes into the exception object. Changing that layout breaks
         // both message getters.
-        sbyte* result = GetStringStorageText((StringStorage*)((nint)A + 12));
-        return result;
+        return GetStringStorageText((StringStorage*)((nint)A + 12));
     }
 
     internal static unsafe sbyte* GetRuntimeErrorMessage(std.runtime_error* A)
     {
-        sbyte* result = GetStringStorageText((StringStorage*)((nint)A + 12));
-        return result;
+        return GetStringStorageText((StringStorage*)((nint)A + 12));
     }
 
     /// <summary>
@@ -308,8 +303,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe sbyte* SystemStringToAnsiCharPtr(string Str)
     {
-        sbyte* result = (sbyte*)Marshal.StringToHGlobalAnsi(Str).ToPointer();
-        return result;
+        return (sbyte*)Marshal.StringToHGlobalAnsi(Str).ToPointer();
     }
 
     /// <summary>
@@ -333,8 +327,7 @@ internal partial class Module1
         {
             result = false;
         }
-        bool found = result;
-        return found;
+        return result;
     }
 
     /// <summary>
@@ -351,9 +344,7 @@ internal partial class Module1
         regexPattern = new string(RegPattern);
         replaceStr = new string(SubstitutionStr);
         regex = new Regex(regexPattern);
-        TargetStr = regex.Replace(TargetStr, replaceStr);
-        string result = TargetStr;
-        return result;
+        return regex.Replace(TargetStr, replaceStr);
     }
 
     /// <summary>
@@ -660,7 +651,7 @@ internal partial class Module1
         // This is an absolute tolerance equal to double epsilon. Near 1.0, values within about
         // 2.2e-16 count as equal. For magnitudes of about 2 or more the check is effectively exact
         // equality.
-        if (Math.Abs(Src - Dst) < 2.220446049250313E-16 / 1)
+        if (Math.Abs(Src - Dst) < 2.220446049250313E-16)
         {
             result = true;
         }
@@ -668,8 +659,7 @@ internal partial class Module1
         {
             result = false;
         }
-        bool memory = result;
-        return memory;
+        return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -678,7 +668,7 @@ internal partial class Module1
         bool result;
         // True only when Src is below Dst by more than epsilon. For example, 1.0 against 1.0 +
         // 1e-17 returns false.
-        if (Src < Dst - 2.220446049250313E-16 / 1)
+        if (Src < Dst - 2.220446049250313E-16)
         {
             result = true;
         }
@@ -686,8 +676,7 @@ internal partial class Module1
         {
             result = false;
         }
-        bool memory = result;
-        return memory;
+        return result;
     }
 
     /// <summary>
@@ -711,8 +700,7 @@ internal partial class Module1
             Dest[i] = (sbyte)result;
         }
         Dest[i] = 0;
-        sbyte* resultPtr = Dest;
-        return resultPtr;
+        return Dest;
     }
 
     /// <summary>
@@ -879,12 +867,12 @@ internal partial class Module1
 
     internal static void ResetExitHookEnabled()
     {
-        ExitHookEnabled = default(int);
+        ExitHookEnabled = 0;
     }
 
     internal static void ResetExitInProgress()
     {
-        ExitInProgress = default(int);
+        ExitInProgress = 0;
     }
 
     internal static void ResetAppDomainUnloading()
@@ -1053,16 +1041,14 @@ internal partial class Module1
     {
         // The handle is allocated with no target. SetHandleTarget later fills in the message
         // string.
-        System.IntPtr num = GCHandle.ToIntPtr(GCHandle.Alloc(null));
-        *(nint*)this_ = num;
+        *(nint*)this_ = GCHandle.ToIntPtr(GCHandle.Alloc(null));
         return this_;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void FreeGcHandle(NativeHandleSlot* this_)
     {
-        System.IntPtr num = new System.IntPtr(*(nint*)this_);
-        GCHandle gCHandle = GCHandle.FromIntPtr(num);
+        GCHandle gCHandle = GCHandle.FromIntPtr(*(nint*)this_);
         // Free is followed by zeroing the slot, so a zero slot means no handle.
         gCHandle.Free();
         *(nint*)this_ = 0;
@@ -1071,16 +1057,14 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe NativeHandleSlot* SetHandleTarget(NativeHandleSlot* this_, string s)
     {
-        System.IntPtr num = new System.IntPtr(*(nint*)this_);
-        GCHandle gCHandle = GCHandle.FromIntPtr(num);
+        GCHandle gCHandle = GCHandle.FromIntPtr(*(nint*)this_);
         gCHandle.Target = s;
         return this_;
     }
 
     internal static unsafe string GetHandleTarget(NativeHandleSlot* this_)
     {
-        System.IntPtr num = new System.IntPtr(*(nint*)this_);
-        GCHandle gCHandle = GCHandle.FromIntPtr(num);
+        GCHandle gCHandle = GCHandle.FromIntPtr(*(nint*)this_);
         return (string)gCHandle.Target;
     }
 
@@ -1105,9 +1089,8 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe int _initatexit_m()
     {
-        bool flag = true;
         int result = 0;
-        if (EnsureAtexitInitialized() == flag)
+        if (EnsureAtexitInitialized())
         {
             // The block holds 32 pointer-sized entries, which matches the capacity of 32 set below.
             // Begin and end both start at the same encoded pointer, meaning the list is empty.
@@ -1124,8 +1107,7 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe int _initatexit_app_domain()
     {
-        bool flag = true;
-        if (EnsureAtexitInitialized() == flag)
+        if (EnsureAtexitInitialized())
         {
             System.IntPtr hGlobal = Marshal.AllocHGlobal(32 * sizeof(delegate*<void>));
             __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(hGlobal.ToPointer());
@@ -1147,11 +1129,10 @@ internal partial class Module1
     internal static unsafe System.ValueType GetExitItem(ExitListNode* this_)
     {
         // A zero slot yields null. Otherwise the result is the boxed GCHandle stored there.
-        nint num = *(nint*)this_;
-        if (num != 0)
+        nint handle = *(nint*)this_;
+        if (handle != 0)
         {
-            System.IntPtr intPtr = new System.IntPtr(num);
-            return GCHandle.FromIntPtr(intPtr);
+            return GCHandle.FromIntPtr(handle);
         }
         return null;
     }
@@ -1159,8 +1140,7 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static System.ModuleHandle GetThisModuleHandle()
     {
-        System.Type typeFromHandle = typeof(b.ThisModule);
-        return typeFromHandle.Module.ModuleHandle;
+        return typeof(b.ThisModule).Module.ModuleHandle;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
