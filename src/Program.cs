@@ -227,17 +227,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool Opt4155Valid()
     {
-        int a;
-        if (Opt4155 && !IgnoreOpt4155)
-        {
-            a = 1;
-        }
-        else
-        {
-            a = 0;
-        }
-        bool result = a != 0;
-        return result;
+        return Opt4155 && !IgnoreOpt4155;
     }
 
     internal static void Set_4156Option([MarshalAs(UnmanagedType.U1)] bool flag)
@@ -262,17 +252,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool OptHpValid()
     {
-        int a;
-        if (OptHp && !IgnoreOptHp)
-        {
-            a = 1;
-        }
-        else
-        {
-            a = 0;
-        }
-        bool result = a != 0;
-        return result;
+        return OptHp && !IgnoreOptHp;
     }
 
     /// <summary>
@@ -749,46 +729,28 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsDllMainInitialized()
     {
-        int a;
         // uint.MaxValue marks a reason that has never been recorded.
-        if (__native_dllmain_reason == uint.MaxValue)
-        {
-            a = 0;
-        }
-        else
-        {
-            a = 1;
-        }
-        return a != default(int);
+        return __native_dllmain_reason != uint.MaxValue;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsDllMainProcessAttach()
     {
         // A reason of 1 means process attach.
-        return (__native_dllmain_reason == 1 ? 1 : 0) != default(int);
+        return __native_dllmain_reason == 1;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsDllMainProcessDetach()
     {
         // A reason of 0 means process detach.
-        return (__native_dllmain_reason == 0 ? 1 : 0) != default(int);
+        return __native_dllmain_reason == 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsVcclritInitialized()
     {
-        int a;
-        if (__native_vcclrit_reason == uint.MaxValue)
-        {
-            a = 0;
-        }
-        else
-        {
-            a = 1;
-        }
-        return a != default(int);
+        return __native_vcclrit_reason != uint.MaxValue;
     }
 
     /// <summary>
@@ -798,44 +760,15 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsNativeStartupInactive()
     {
-        int a;
         if (__native_dllmain_reason == uint.MaxValue)
         {
-            a = 0;
+            return true;
         }
-        else
-        {
-            a = 1;
-        }
-        if (a is 0)
+        if (__native_vcclrit_reason != uint.MaxValue)
         {
             return true;
         }
-
-        int a2;
-        if (__native_vcclrit_reason == uint.MaxValue)
-        {
-            a2 = 0;
-        }
-        else
-        {
-            a2 = 1;
-        }
-        if (a2 != default(int))
-        {
-            return true;
-        }
-
-        int a3;
-        if ((__native_dllmain_reason == 1 ? 1 : 0) == 0 && (__native_dllmain_reason == 0 ? 1 : 0) == 0)
-        {
-            a3 = 1;
-        }
-        else
-        {
-            a3 = 0;
-        }
-        return a3 != default(int);
+        return __native_dllmain_reason != 1 && __native_dllmain_reason != 0;
     }
 
     internal static unsafe int KeepIntMaxValueAlive(void* cookie)
@@ -847,16 +780,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool ShouldRunNativeExit()
     {
-        int a;
-        if ((zv() && !ya) || (zw() && !yc && __native_startup_state == __enative_startup_state.__uninitialized))
-        {
-            a = 1;
-        }
-        else
-        {
-            a = 0;
-        }
-        return a != default(int);
+        return (zv() && !ya) || (zw() && !yc && __native_startup_state == __enative_startup_state.__uninitialized);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
