@@ -692,13 +692,13 @@ internal partial class Module1
     {
         sbyte* ptrDest;
         sbyte* ptrSrc;
-        sbyte nCodeSubstitute = 26;
-        sbyte nCodeOutput = 27;
+        sbyte nCodeDegree = 26;
+        sbyte nCodeOhm = 27;
         ptrDest = dest;
         ptrSrc = src;
         while (*ptrSrc != 0)
         {
-            if (*ptrSrc == nCodeSubstitute)
+            if (*ptrSrc == nCodeDegree)
             {
                 *ptrDest = ((sbyte)'d');
                 ptrDest++;
@@ -706,7 +706,7 @@ internal partial class Module1
                 ptrDest++;
                 *ptrDest = ((sbyte)'g');
             }
-            else if (*ptrSrc == nCodeOutput)
+            else if (*ptrSrc == nCodeOhm)
             {
                 *ptrDest = ((sbyte)'o');
                 ptrDest++;
@@ -871,9 +871,9 @@ internal partial class Module1
         {
             // The count is read and decremented before the callback. Only the caller that brings
             // it to zero runs aaq afterwards.
-            bool num = System.Threading.Interlocked.Decrement(ref yd) == 0;
+            bool lastUser = System.Threading.Interlocked.Decrement(ref yd) == 0;
             _app_exit_callback();
-            if (num)
+            if (lastUser)
             {
                 aaq();
             }
@@ -886,9 +886,9 @@ internal partial class Module1
     {
         try
         {
-            bool num = System.Threading.Interlocked.Decrement(ref yd) == 0;
+            bool lastUser = System.Threading.Interlocked.Decrement(ref yd) == 0;
             RunAppExitCallback();
-            if (num)
+            if (lastUser)
             {
                 aaq();
             }
